@@ -1,0 +1,7 @@
+// Stand-in for FishNet, the networking library: only the broadcast marker the mod implements.
+namespace FishNet.Broadcast
+{
+    public interface IBroadcast
+    {
+    }
+}
