@@ -64,9 +64,8 @@ namespace AGDKit
             FMOD.Channel ch = default;
             var snd = Load(relative);
             if (!snd.hasHandle()) return ch;
-            var sys = FMODUnity.RuntimeManager.CoreSystem;
             // Starts paused so position, volume and pitch are applied before anything is heard.
-            sys.playSound(snd, Group(DiegeticBus), true, out ch);
+            FMODUnity.RuntimeManager.CoreSystem.playSound(snd, Group(DiegeticBus), true, out ch);
             var p = new VECTOR { x = position.x, y = position.y, z = position.z };
             var v = new VECTOR();
             ch.set3DAttributes(ref p, ref v);
@@ -110,8 +109,7 @@ namespace AGDKit
             FMOD.Channel ch = default;
             var snd = Load(relative, threeD: false);
             if (!snd.hasHandle()) return ch;
-            var sys = FMODUnity.RuntimeManager.CoreSystem;
-            sys.playSound(snd, Group(UiBus), true, out ch);
+            FMODUnity.RuntimeManager.CoreSystem.playSound(snd, Group(UiBus), true, out ch);
             ch.setVolume(volume);
             ch.setPitch(pitch);
             ch.setPaused(false);
